@@ -43,7 +43,7 @@ public class JobTests
         Raise(s, "On" + name, new MouseEventArgs(button, 1, x, y, 0));
     }
 
-    // Presses the left button at the first point and moves it through the others.
+    // Releases any earlier press, presses the left button at the first point and moves it through the others.
     static void Drag(XScreen s, params int[] xy)
     {
         Mouse(s, "MouseUp", xy[0], xy[1]);
@@ -59,6 +59,20 @@ public class JobTests
         t.Status.m_nCameraViewMode = CAMERA_VIEW_MODE.VENDOR_SPECIFIC_C;
         s.OnRequest += requests.Add;
         return t;
+    }
+
+    // A 640 by 640 motion-grid tile with nCells by nCells cells in the 64 by 64 buffer.
+    static byte[,] MotionGrid(XScreen s, int nCells)
+    {
+        Tile t = Add(s, new Tile { bMotionGrid = true }, 0, 0, 640, 640);
+        var grid = new byte[64, 64];
+        t.SetMotionGrid(nCells, nCells, grid);
+        return grid;
+    }
+
+    static int Marked(byte[,] grid)
+    {
+        return grid.Cast<byte>().Count(b => b == 1);
     }
 
     [Fact]
@@ -236,28 +250,24 @@ public class JobTests
     public void MotionGridDragMarksCellsFromTheAnchorAndUpLeftClearsThem()
     {
         XScreen s = Screen();
-        Tile t = Add(s, new Tile { bMotionGrid = true }, 0, 0, 640, 640);
-        var grid = new byte[64, 64];
-        t.SetMotionGrid(16, 16, grid);
+        byte[,] grid = MotionGrid(s, 16);
 
         Drag(s, 45, 45, 130, 90);
-        Assert.Equal(6, grid.Cast<byte>().Count(b => b == 1));
+        Assert.Equal(6, Marked(grid));
         Assert.Equal(1, grid[2, 3]);
 
         Drag(s, 130, 130, 45, 45);
-        Assert.Equal(0, grid.Cast<byte>().Count(b => b == 1));
+        Assert.Equal(0, Marked(grid));
     }
 
     [Fact]
     public void MotionGridMarksStopAtTheBufferEdge()
     {
         XScreen s = Screen();
-        Tile t = Add(s, new Tile { bMotionGrid = true }, 0, 0, 640, 640);
-        var grid = new byte[64, 64];
-        t.SetMotionGrid(100, 100, grid);
+        byte[,] grid = MotionGrid(s, 100);
 
         Drag(s, 380, 380, 630, 630);
-        Assert.Equal(25, grid.Cast<byte>().Count(b => b == 1));
+        Assert.Equal(25, Marked(grid));
         Assert.Equal(1, grid[63, 63]);
     }
 
