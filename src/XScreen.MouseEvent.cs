@@ -20,17 +20,17 @@ namespace XScreenCtrl
             if (m_bPtzKeyDown)
                 return;
 
-            Point ptMouseDown = new Point(e.X, e.Y);
+            Point ptMouse = new Point(e.X, e.Y);
 
             // The mini map sits on top of all tiles. It gets the move first and consumes it, so
             // nothing underneath reacts to a pointer that is over the mini map.
-            if (bRenderMiniMap && m_TileCenter.GetMiniMapTileByMousePoint(ptMouseDown.X, ptMouseDown.Y))
+            if (bRenderMiniMap && m_TileCenter.GetMiniMapTileByMousePoint(ptMouse.X, ptMouse.Y))
             {
                 m_TileCenter.MiniMapTile.XMapControls_MouseMove(sender, e, false);
                 return;
             }
 
-            BaseTile tile = m_TileCenter.GetMapTileByMousePoint(ptMouseDown.X, ptMouseDown.Y);
+            BaseTile tile = m_TileCenter.GetMapTileByMousePoint(ptMouse.X, ptMouse.Y);
             BaseTile seltile = m_TileCenter.GetSelectedTile();
 
             // This is an exact type test, so a subclass of MapTile does not take this path.
@@ -41,7 +41,7 @@ namespace XScreenCtrl
                 if ((m_Params.nScreenMode == SCREEN_MODE.VIEWER_SEARCH)
                     || (m_Params.nScreenMode == SCREEN_MODE.VIEWER_COMPOSITE))
                 {
-                    if(m_TileCenter.IsMousePointOnCameraTile(ptMouseDown.X, ptMouseDown.Y) == false)
+                    if(m_TileCenter.IsMousePointOnCameraTile(ptMouse.X, ptMouse.Y) == false)
                         maptile.XMapControls_MouseMove(sender, e, false);
                     else
                     {
@@ -58,7 +58,7 @@ namespace XScreenCtrl
                 if (m_Params.nScreenMode != SCREEN_MODE.VIEWER_SEARCH && m_Params.nScreenMode != SCREEN_MODE.VIEWER_COMPOSITE|| bSetupMode)
                 {
                     //동작중 Map 타일 선택문제 방지 코드
-                    if (m_TileCenter.IsMousePointOnCameraTile(ptMouseDown.X, ptMouseDown.Y))
+                    if (m_TileCenter.IsMousePointOnCameraTile(ptMouse.X, ptMouse.Y))
                         maptile.XMapControls_MouseMove(sender, e, true);
                     else if (seltile == null || seltile.GetType() != typeof(Tile) || e.Button == MouseButtons.None)
                         maptile.XMapControls_MouseMove(sender, e, false);
@@ -72,8 +72,8 @@ namespace XScreenCtrl
             {
                 if (m_nFigureMode != FIGURE_MODE.NONE) 
                 {
-                    BaseTile mtmp = m_TileCenter.GetTileByMousePoint(ptMouseDown.X, ptMouseDown.Y);
-                    if (mtmp != null && mtmp.nTileID == seltile.nTileID)
+                    BaseTile mousetile = m_TileCenter.GetTileByMousePoint(ptMouse.X, ptMouse.Y);
+                    if (mousetile != null && mousetile.nTileID == seltile.nTileID)
                         ((Tile)seltile).Mouse_Move_For_Figure(sender, e);
                 }
                 ((Tile)seltile).Mouse_Move_For_Playback(e);
@@ -90,15 +90,15 @@ namespace XScreenCtrl
                     {
                         if (m_MouseLDownRegion == REGION_TYPE.P2_IMAGE)
                         {
-                            if (seltile.FindRegion(ptMouseDown.X, ptMouseDown.Y) == REGION_TYPE.P2_IMAGE)
+                            if (seltile.FindRegion(ptMouse.X, ptMouse.Y) == REGION_TYPE.P2_IMAGE)
                             {
                                 Rectangle rect = ((Tile)seltile).PipRect;
                                 // This gives the pointer's position inside the PIP as a fraction
                                 // of its size. With Left 100 and Width 200, a pointer at X 150
                                 // gives 0.25. A pointer outside the PIP gives a value below 0 or
                                 // above 1.
-                                float x = (float)(ptMouseDown.X - rect.Left) / (float)(rect.Width);
-                                float y = (float)(ptMouseDown.Y - rect.Top) / (float)(rect.Height);
+                                float x = (float)(ptMouse.X - rect.Left) / (float)(rect.Width);
+                                float y = (float)(ptMouse.Y - rect.Top) / (float)(rect.Height);
 
                                 ((Tile)seltile).SetDigitalZoomCenter(x, y);
                             }
@@ -106,7 +106,7 @@ namespace XScreenCtrl
                         else if (m_MouseLDownRegion != REGION_TYPE.VERT_RESIZE_LEFT && m_MouseLDownRegion != REGION_TYPE.VERT_RESIZE_RIGHT
                             && m_MouseLDownRegion != REGION_TYPE.HORZ_RESIZE_TOP && m_MouseLDownRegion != REGION_TYPE.HORZ_RESIZE_BOTTOM)
                         {
-                            IMV_XScreen_MouseMove(seltile, ptMouseDown, seltile.bAreaZoom, seltile.Status.m_nPtzInstType);
+                            IMV_XScreen_MouseMove(seltile, ptMouse, seltile.bAreaZoom, seltile.Status.m_nPtzInstType);
                         }
 
                         // Once an IMV tile takes this branch, the generic PIP, motion-grid, drag
@@ -127,11 +127,11 @@ namespace XScreenCtrl
                     {
                         if (m_MouseLDownRegion == REGION_TYPE.P2_IMAGE)
                         {
-                            if (seltile.FindRegion(ptMouseDown.X, ptMouseDown.Y) == REGION_TYPE.P2_IMAGE)
+                            if (seltile.FindRegion(ptMouse.X, ptMouse.Y) == REGION_TYPE.P2_IMAGE)
                             {
                                 Rectangle rect = ((Tile)seltile).PipRect;
-                                float x = (float)(ptMouseDown.X - rect.Left) / (float)(rect.Width);
-                                float y = (float)(ptMouseDown.Y - rect.Top) / (float)(rect.Height);
+                                float x = (float)(ptMouse.X - rect.Left) / (float)(rect.Width);
+                                float y = (float)(ptMouse.Y - rect.Top) / (float)(rect.Height);
 
                                 ((Tile)seltile).SetDigitalZoomCenter(x, y);
                             }
@@ -143,7 +143,7 @@ namespace XScreenCtrl
                             // and stop here.
                             if (((Tile)seltile).Status.m_bFishEyeDewarpOn)
                             {
-                                Fisheye_XScreen_MouseMove((Tile)seltile, ptMouseDown, seltile.bAreaZoom, seltile.Status.m_nPtzInstType);
+                                Fisheye_XScreen_MouseMove((Tile)seltile, ptMouse, seltile.bAreaZoom, seltile.Status.m_nPtzInstType);
                                 return;
                             }
                            
@@ -152,27 +152,27 @@ namespace XScreenCtrl
                                  && ((Tile)seltile).Status.m_nCameraViewMode == (CAMERA_VIEW_MODE)CAMERA_VIEW_MODE.VENDOR_SPECIFIC_C 
                                  && m_LeftMouseBtnDowned )
                             {
-                                    int dx = ptMouseDown.X - m_ptMouseLDown.X;
-                                    int dy = ptMouseDown.Y - m_ptMouseLDown.Y;
+                                    int dx = ptMouse.X - m_ptMouseLDown.X;
+                                    int dy = ptMouse.Y - m_ptMouseLDown.Y;
 
                                     PTZ_ACTION direction = PTZ_ACTION.NULL; ;
 
                                     // The axis with the larger travel wins, and a tie goes to the
                                     // horizontal axis. A drag of (+10, -10) gives RIGHT. With no
                                     // movement at all, direction stays NULL and is still sent.
-                                    if (Math.Abs(ptMouseDown.X - m_ptMouseLDown.X) >= Math.Abs(ptMouseDown.Y - m_ptMouseLDown.Y))
+                                    if (Math.Abs(ptMouse.X - m_ptMouseLDown.X) >= Math.Abs(ptMouse.Y - m_ptMouseLDown.Y))
                                     {
-                                        if ((ptMouseDown.X - m_ptMouseLDown.X) > 0)
+                                        if ((ptMouse.X - m_ptMouseLDown.X) > 0)
                                             direction = PTZ_ACTION.UI_PTZ_RIGHT;
-                                        else if ((ptMouseDown.X - m_ptMouseLDown.X) < 0)
+                                        else if ((ptMouse.X - m_ptMouseLDown.X) < 0)
                                             direction = PTZ_ACTION.UI_PTZ_LEFT;
                                     }
                                     else
                                     {
                                         // Screen Y grows downward, so a negative dy means UP.
-                                        if ((ptMouseDown.Y - m_ptMouseLDown.Y) < 0)
+                                        if ((ptMouse.Y - m_ptMouseLDown.Y) < 0)
                                             direction = PTZ_ACTION.UI_PTZ_UP;
-                                        else if ((ptMouseDown.Y - m_ptMouseLDown.Y) > 0)
+                                        else if ((ptMouse.Y - m_ptMouseLDown.Y) > 0)
                                             direction = PTZ_ACTION.UI_PTZ_DOWN;
                                     }
 
@@ -187,11 +187,11 @@ namespace XScreenCtrl
             
                 if (m_MouseLDownRegion == REGION_TYPE.P2_IMAGE)    // PIP 영역
                 {
-                    if (seltile.FindRegion(ptMouseDown.X, ptMouseDown.Y) == REGION_TYPE.P2_IMAGE)
+                    if (seltile.FindRegion(ptMouse.X, ptMouse.Y) == REGION_TYPE.P2_IMAGE)
                     {
                         Rectangle rect = ((Tile)seltile).PipRect;
-                        float x = (float)(ptMouseDown.X - rect.Left) / (float)(rect.Width);
-                        float y = (float)(ptMouseDown.Y - rect.Top) / (float)(rect.Height);
+                        float x = (float)(ptMouse.X - rect.Left) / (float)(rect.Width);
+                        float y = (float)(ptMouse.Y - rect.Top) / (float)(rect.Height);
 
                         ((Tile)seltile).SetDigitalZoomCenter(x, y);
                     }
@@ -221,8 +221,8 @@ namespace XScreenCtrl
                                 // pixels from the left edge lands on cell 5.
                                 float factorX = (float)tileRect.Width / nGridHeight;
                                 float factorY = (float)tileRect.Height / nGridWidth;
-                                float movedGridX = (ptMouseDown.X - tileRect.Left) / factorX;
-                                float movedGridY = (ptMouseDown.Y - tileRect.Top) / factorY;
+                                float movedGridX = (ptMouse.X - tileRect.Left) / factorX;
+                                float movedGridY = (ptMouse.Y - tileRect.Top) / factorY;
 
                                 int movedGridXInt = (int)movedGridY;
                                 int movedGridYInt = (int)movedGridX;
@@ -288,7 +288,7 @@ namespace XScreenCtrl
                                 // must not start in a zoom or real-size view, must not have begun
                                 // on the map, and must not start over a tile control region.
                                 if (!seltile.bAreaZoom && !((Tile)seltile).bRealSize && !seltile.bDigitalZoom && !m_LeftMouseBtnDownedOnMapTile &&
-                                  seltile.FindRegion(ptMouseDown.X, ptMouseDown.Y) == REGION_TYPE.NONE)
+                                  seltile.FindRegion(ptMouse.X, ptMouse.Y) == REGION_TYPE.NONE)
                                 {
                                     MediaReq mediaReq = new MediaReq();
                                     mediaReq.Uuid = seltile.Status.m_CamUuid;
@@ -320,7 +320,7 @@ namespace XScreenCtrl
                     if (((Tile)seltile).bRealSize == true)                        // 원픽스얼
                     {
                         
-                        if (seltile.FindRegion(ptMouseDown.X, ptMouseDown.Y) != REGION_TYPE.NONE)
+                        if (seltile.FindRegion(ptMouse.X, ptMouse.Y) != REGION_TYPE.NONE)
                         {
                             Rectangle rect = ((BaseTile)seltile).TileRect;
 
@@ -329,17 +329,17 @@ namespace XScreenCtrl
                             // drag's share of the tile size. On a 400-pixel-wide tile, dragging 40
                             // pixels right lowers center X by 0.1, which pans the image with the
                             // pointer.
-                            x = m_ptTImageCenter.X - ((float)(ptMouseDown.X - m_ptMouseLDown.X) / (float)rect.Width);
-                            y = m_ptTImageCenter.Y - ((float)(ptMouseDown.Y - m_ptMouseLDown.Y) / (float)rect.Height);
+                            x = m_ptTImageCenter.X - ((float)(ptMouse.X - m_ptMouseLDown.X) / (float)rect.Width);
+                            y = m_ptTImageCenter.Y - ((float)(ptMouse.Y - m_ptMouseLDown.Y) / (float)rect.Height);
                             ((Tile)seltile).SetDigitalZoomCenter(x, y);
                         }
                     }
                     else if (seltile.bAreaZoom == true || seltile.bDigitalZoom == true)   // Area Zoom
                     {
-                        if (seltile.FindRegion(ptMouseDown.X, ptMouseDown.Y) != REGION_TYPE.NONE)
+                        if (seltile.FindRegion(ptMouse.X, ptMouse.Y) != REGION_TYPE.NONE)
                         {
-                            int x = ptMouseDown.X - m_ptMouseLDown.X;
-                            int y = ptMouseDown.Y - m_ptMouseLDown.Y;
+                            int x = ptMouse.X - m_ptMouseLDown.X;
+                            int y = ptMouse.Y - m_ptMouseLDown.Y;
 
                             if (seltile.bAreaZoom == true)
                             {
@@ -347,8 +347,8 @@ namespace XScreenCtrl
                                 float factor = (float)rect.Height / seltile.TileRect.Width;
 
                                 //마우스 다운 위치와 결과값에 의한 시작좌표 (scale 계산용).
-                                Point pt = new Point(x > 0 ? m_ptMouseLDown.X : ptMouseDown.X,
-                                                     y > 0 ? m_ptMouseLDown.Y : ptMouseDown.Y);
+                                Point pt = new Point(x > 0 ? m_ptMouseLDown.X : ptMouse.X,
+                                                     y > 0 ? m_ptMouseLDown.Y : ptMouse.Y);
                                 ((Tile)seltile).SetAreaZoomRect(pt.X, pt.Y, Math.Abs(x), Math.Abs(y), false);
                                 if (m_curZoomIn != null)
                                     this.Cursor = m_curZoomIn;
@@ -360,8 +360,8 @@ namespace XScreenCtrl
                                 {
                                     Rectangle rect = seltile.TileRect;
                                     float factor = (float)rect.Height / seltile.TileRect.Width;
-                                    Point pt = new Point((x > 0 ? m_ptMouseLDown.X : ptMouseDown.X),
-                                                         (y > 0 ? m_ptMouseLDown.Y : ptMouseDown.Y));
+                                    Point pt = new Point((x > 0 ? m_ptMouseLDown.X : ptMouse.X),
+                                                         (y > 0 ? m_ptMouseLDown.Y : ptMouse.Y));
                                     ((Tile)seltile).SetAreaZoomRect(pt.X, pt.Y, Math.Abs(x), Math.Abs(y), false);
                                     if (m_curZoomIn != null)
                                         this.Cursor = m_curZoomIn;
@@ -382,7 +382,7 @@ namespace XScreenCtrl
                             // The offset is applied to the rectangle saved at mouse-down using the
                             // total drag, not per move, so small rounding steps never build up.
                             Rectangle rc = m_rcMouseLDownTileRect;
-                            rc.Offset(ptMouseDown.X - m_ptMouseLDown.X, ptMouseDown.Y - m_ptMouseLDown.Y);
+                            rc.Offset(ptMouse.X - m_ptMouseLDown.X, ptMouse.Y - m_ptMouseLDown.Y);
                             // Positions below 2 snap to 1, keeping a one-pixel margin from the top
                             // and left screen edges.
                             if (rc.X < 2)
@@ -576,9 +576,9 @@ namespace XScreenCtrl
 
                 // As with tile area zoom, the origin is the upper-left of the two points and the
                 // size is the absolute drag, so any drag direction gives a valid rectangle.
-                Point ptMouseDown = new Point(x > 0 ? m_ptMouseLDown.X : pos.X,
+                Point pt = new Point(x > 0 ? m_ptMouseLDown.X : pos.X,
                                               y > 0 ? m_ptMouseLDown.Y : pos.Y);
-                ((Tile)imvTile).SetAreaZoomRect(ptMouseDown.X, ptMouseDown.Y, Math.Abs(x), Math.Abs(y), false);
+                ((Tile)imvTile).SetAreaZoomRect(pt.X, pt.Y, Math.Abs(x), Math.Abs(y), false);
                 if (m_curZoomIn != null)
                     this.Cursor = m_curZoomIn;
             }
