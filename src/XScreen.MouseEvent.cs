@@ -82,7 +82,7 @@ namespace XScreenCtrl
             if (seltile != null && seltile.GetType() == typeof(Tile)) {
                 // Both tests are bit-mask tests, so other flags may be set alongside. Timelapse
                 // screens never take the IMV or fisheye paths here.
-                if ((int)(m_Params.nScreenType &XScreenType.TIMELAPSE) != (int)XScreenType.TIMELAPSE &&
+                if ((m_Params.nScreenType & XScreenType.TIMELAPSE) != XScreenType.TIMELAPSE &&
                     (((Tile)seltile).Status.m_nChannelSubType & (int)ChannelSubType.IMV_CAM) == (int)ChannelSubType.IMV_CAM) {
                     //ImmerVision의 AreaZoom 기준
                     if ((m_Params.nScreenMode != SCREEN_MODE.VIEWER_SEARCH && m_Params.nScreenMode != SCREEN_MODE.VIEWER_COMPOSITE)
@@ -97,8 +97,8 @@ namespace XScreenCtrl
                                 // of its size. With Left 100 and Width 200, a pointer at X 150
                                 // gives 0.25. A pointer outside the PIP gives a value below 0 or
                                 // above 1.
-                                float x = (float)(ptMouse.X - rect.Left) / (float)(rect.Width);
-                                float y = (float)(ptMouse.Y - rect.Top) / (float)(rect.Height);
+                                float x = (float)(ptMouse.X - rect.Left) / rect.Width;
+                                float y = (float)(ptMouse.Y - rect.Top) / rect.Height;
 
                                 ((Tile)seltile).SetDigitalZoomCenter(x, y);
                             }
@@ -114,7 +114,7 @@ namespace XScreenCtrl
                         return;
                     }
                 }
-                else if ((int)(m_Params.nScreenType & XScreenType.TIMELAPSE) != (int)XScreenType.TIMELAPSE && ((Tile)seltile).bEnableFisheye == true)
+                else if ((m_Params.nScreenType & XScreenType.TIMELAPSE) != XScreenType.TIMELAPSE && ((Tile)seltile).bEnableFisheye == true)
                 {
                     //TIMELAPSE 스크린 타입은 FisheyeWarp.cs에서 Tile을 받아서 처리를 함.
                     //다시 돌리지 않는다.
@@ -130,8 +130,8 @@ namespace XScreenCtrl
                             if (seltile.FindRegion(ptMouse.X, ptMouse.Y) == REGION_TYPE.P2_IMAGE)
                             {
                                 Rectangle rect = ((Tile)seltile).PipRect;
-                                float x = (float)(ptMouse.X - rect.Left) / (float)(rect.Width);
-                                float y = (float)(ptMouse.Y - rect.Top) / (float)(rect.Height);
+                                float x = (float)(ptMouse.X - rect.Left) / rect.Width;
+                                float y = (float)(ptMouse.Y - rect.Top) / rect.Height;
 
                                 ((Tile)seltile).SetDigitalZoomCenter(x, y);
                             }
@@ -149,30 +149,30 @@ namespace XScreenCtrl
                            
 
                             if((((Tile)seltile).Status.m_nProfileCap & (long)ProfileCapabilities.DIO_SIGNAL_INPUT) == (long)ProfileCapabilities.DIO_SIGNAL_INPUT 
-                                 && ((Tile)seltile).Status.m_nCameraViewMode == (CAMERA_VIEW_MODE)CAMERA_VIEW_MODE.VENDOR_SPECIFIC_C 
+                                 && ((Tile)seltile).Status.m_nCameraViewMode == CAMERA_VIEW_MODE.VENDOR_SPECIFIC_C 
                                  && m_LeftMouseBtnDowned )
                             {
                                     int dx = ptMouse.X - m_ptMouseLDown.X;
                                     int dy = ptMouse.Y - m_ptMouseLDown.Y;
 
-                                    PTZ_ACTION direction = PTZ_ACTION.NULL; ;
+                                    PTZ_ACTION direction = PTZ_ACTION.NULL;
 
                                     // The axis with the larger travel wins, and a tie goes to the
                                     // horizontal axis. A drag of (+10, -10) gives RIGHT. With no
                                     // movement at all, direction stays NULL and is still sent.
-                                    if (Math.Abs(ptMouse.X - m_ptMouseLDown.X) >= Math.Abs(ptMouse.Y - m_ptMouseLDown.Y))
+                                    if (Math.Abs(dx) >= Math.Abs(dy))
                                     {
-                                        if ((ptMouse.X - m_ptMouseLDown.X) > 0)
+                                        if (dx > 0)
                                             direction = PTZ_ACTION.UI_PTZ_RIGHT;
-                                        else if ((ptMouse.X - m_ptMouseLDown.X) < 0)
+                                        else if (dx < 0)
                                             direction = PTZ_ACTION.UI_PTZ_LEFT;
                                     }
                                     else
                                     {
                                         // Screen Y grows downward, so a negative dy means UP.
-                                        if ((ptMouse.Y - m_ptMouseLDown.Y) < 0)
+                                        if (dy < 0)
                                             direction = PTZ_ACTION.UI_PTZ_UP;
-                                        else if ((ptMouse.Y - m_ptMouseLDown.Y) > 0)
+                                        else if (dy > 0)
                                             direction = PTZ_ACTION.UI_PTZ_DOWN;
                                     }
 
@@ -190,8 +190,8 @@ namespace XScreenCtrl
                     if (seltile.FindRegion(ptMouse.X, ptMouse.Y) == REGION_TYPE.P2_IMAGE)
                     {
                         Rectangle rect = ((Tile)seltile).PipRect;
-                        float x = (float)(ptMouse.X - rect.Left) / (float)(rect.Width);
-                        float y = (float)(ptMouse.Y - rect.Top) / (float)(rect.Height);
+                        float x = (float)(ptMouse.X - rect.Left) / rect.Width;
+                        float y = (float)(ptMouse.Y - rect.Top) / rect.Height;
 
                         ((Tile)seltile).SetDigitalZoomCenter(x, y);
                     }
@@ -213,7 +213,7 @@ namespace XScreenCtrl
                             // by zero when the factors are computed.
                             if (nGridHeight > 0)
                             {
-                                Rectangle tileRect = ((BaseTile)seltile).TileRect;
+                                Rectangle tileRect = seltile.TileRect;
                                 // The horizontal cell size comes from nGridHeight and the vertical
                                 // one from nGridWidth. The first array index below follows the
                                 // pointer's vertical position. For example, a 640-pixel-wide tile
@@ -322,15 +322,15 @@ namespace XScreenCtrl
                         
                         if (seltile.FindRegion(ptMouse.X, ptMouse.Y) != REGION_TYPE.NONE)
                         {
-                            Rectangle rect = ((BaseTile)seltile).TileRect;
+                            Rectangle rect = seltile.TileRect;
 
                             float x, y;
                             // In one-pixel view, the image center moves against the drag by the
                             // drag's share of the tile size. On a 400-pixel-wide tile, dragging 40
                             // pixels right lowers center X by 0.1, which pans the image with the
                             // pointer.
-                            x = m_ptTImageCenter.X - ((float)(ptMouse.X - m_ptMouseLDown.X) / (float)rect.Width);
-                            y = m_ptTImageCenter.Y - ((float)(ptMouse.Y - m_ptMouseLDown.Y) / (float)rect.Height);
+                            x = m_ptTImageCenter.X - ((float)(ptMouse.X - m_ptMouseLDown.X) / rect.Width);
+                            y = m_ptTImageCenter.Y - ((float)(ptMouse.Y - m_ptMouseLDown.Y) / rect.Height);
                             ((Tile)seltile).SetDigitalZoomCenter(x, y);
                         }
                     }
@@ -343,9 +343,6 @@ namespace XScreenCtrl
 
                             if (seltile.bAreaZoom == true)
                             {
-                                Rectangle rect = seltile.TileRect;
-                                float factor = (float)rect.Height / seltile.TileRect.Width;
-
                                 //마우스 다운 위치와 결과값에 의한 시작좌표 (scale 계산용).
                                 Point pt = new Point(x > 0 ? m_ptMouseLDown.X : ptMouse.X,
                                                      y > 0 ? m_ptMouseLDown.Y : ptMouse.Y);
@@ -358,8 +355,6 @@ namespace XScreenCtrl
                                 // digital zoom은 선택영역이 좌상단에서 우하단으로 갈 때만 체크 가능하다.
                                 if (x >= 0 && y >= 0)
                                 {
-                                    Rectangle rect = seltile.TileRect;
-                                    float factor = (float)rect.Height / seltile.TileRect.Width;
                                     Point pt = new Point((x > 0 ? m_ptMouseLDown.X : ptMouse.X),
                                                          (y > 0 ? m_ptMouseLDown.Y : ptMouse.Y));
                                     ((Tile)seltile).SetAreaZoomRect(pt.X, pt.Y, Math.Abs(x), Math.Abs(y), false);
