@@ -16,7 +16,7 @@ using XScreenCtrl;
 using XTile;
 using Xunit;
 
-public class JobTests
+public class XScreenControlTests
 {
     static int s_nTileID;
 
